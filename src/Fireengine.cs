@@ -68,15 +68,15 @@ public class Fireengine : MonoBehaviour {
 					aniStart = true;
 				}
 				
-				// Narration starts only while "enter" plays; PlayNow cross-fades "wait" in over
-				// 0.1 s straight away.
+				// Narration starts only while "enter" plays; CompleteOthers holds "wait" until
+				// "enter" finishes, then fades into it over 0.1 s.
 				if(!transform.GetComponent<AudioSource>().isPlaying && transform.GetComponent<Animation>().IsPlaying(ANI_ENTER) )
 				{
 					transform.GetComponent<AudioSource>().loop = false;
 					transform.GetComponent<AudioSource>().clip = (AudioClip)audioClips[0];
 					transform.GetComponent<AudioSource>().Play();
 					
-					transform.GetComponent<Animation>().CrossFadeQueued(ANI_WAIT, 0.1f, QueueMode.PlayNow, PlayMode.StopSameLayer);
+					transform.GetComponent<Animation>().CrossFadeQueued(ANI_WAIT, 0.1f, QueueMode.CompleteOthers, PlayMode.StopSameLayer);
 				}
 				
 				if(aniStart && transform.GetComponent<Animation>().IsPlaying(ANI_WAIT))
@@ -111,15 +111,15 @@ public class Fireengine : MonoBehaviour {
 					transform.GetComponent<Animation>().Play(ANI_WAIT);
 				}
 				
-				// Each time the sound ends while "wait" plays, it restarts clip 1 and cross-fades
-				// to "wait01", giving the alternation.
+				// Each time the sound ends while "wait" plays, it restarts clip 1 and queues
+				// "wait01" to follow "wait", giving the alternation.
 				if(!transform.GetComponent<AudioSource>().isPlaying && transform.GetComponent<Animation>().IsPlaying(ANI_WAIT) )
 				{
 					transform.GetComponent<AudioSource>().loop = false;
 					transform.GetComponent<AudioSource>().clip = (AudioClip)audioClips[1];
 					transform.GetComponent<AudioSource>().Play();
 					
-					transform.GetComponent<Animation>().CrossFadeQueued(ANI_WAIT01, 0.1f, QueueMode.PlayNow, PlayMode.StopSameLayer);
+					transform.GetComponent<Animation>().CrossFadeQueued(ANI_WAIT01, 0.1f, QueueMode.CompleteOthers, PlayMode.StopSameLayer);
 				}
 				
 				// Switch states once "wait01" has taken over, stopping clip 1 so clip 2 starts in
@@ -145,14 +145,14 @@ public class Fireengine : MonoBehaviour {
 					aniStart = true;
 				}
 				
-				// Plays clip 2 and cross-fades back to "wait"; audioClips[2] must exist.
+				// Plays clip 2 and queues "wait" to follow "wait01"; audioClips[2] must exist.
 				if(!transform.GetComponent<AudioSource>().isPlaying && transform.GetComponent<Animation>().IsPlaying(ANI_WAIT01) )
 				{
 					transform.GetComponent<AudioSource>().loop = false;
 					transform.GetComponent<AudioSource>().clip = (AudioClip)audioClips[2];
 					transform.GetComponent<AudioSource>().Play();
 					
-					transform.GetComponent<Animation>().CrossFadeQueued(ANI_WAIT, 0.1f, QueueMode.PlayNow, PlayMode.StopSameLayer);
+					transform.GetComponent<Animation>().CrossFadeQueued(ANI_WAIT, 0.1f, QueueMode.CompleteOthers, PlayMode.StopSameLayer);
 				}
 				
 				if(aniStart && transform.GetComponent<Animation>().IsPlaying(ANI_WAIT))

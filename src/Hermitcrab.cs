@@ -68,7 +68,7 @@ public class Hermitcrab : MonoBehaviour {
 				}
 				
 				// Narration starts only while "enter" plays; the same call queues "wait" with
-				// PlayNow, so "wait" cross-fades in over 0.1 s at once rather than after "enter"
+				// CompleteOthers, so "wait" cross-fades in over 0.1 s once "enter"
 				// ends.
 				if(!transform.GetComponent<AudioSource>().isPlaying && transform.GetComponent<Animation>().IsPlaying(ANI_ENTER) )
 				{
@@ -76,7 +76,7 @@ public class Hermitcrab : MonoBehaviour {
 					transform.GetComponent<AudioSource>().clip = (AudioClip)audioClips[0];
 					transform.GetComponent<AudioSource>().Play();
 					
-					transform.GetComponent<Animation>().CrossFadeQueued(ANI_WAIT, 0.1f, QueueMode.PlayNow, PlayMode.StopSameLayer);
+					transform.GetComponent<Animation>().CrossFadeQueued(ANI_WAIT, 0.1f, QueueMode.CompleteOthers, PlayMode.StopSameLayer);
 				}
 				
 				// Leaving the entry state stops the entry narration so the wait sound can start on

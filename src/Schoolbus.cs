@@ -65,15 +65,15 @@ public class Schoolbus : MonoBehaviour {
 					aniStart = true;
 				}
 				
-				// Narration starts only while "enter" plays; PlayNow makes "wait" cross-fade in
-				// over 0.1 s at once.
+				// Narration starts only while "enter" plays; CompleteOthers makes "wait" cross-fade
+				// in over 0.1 s once "enter" ends.
 				if(!transform.GetComponent<AudioSource>().isPlaying && transform.GetComponent<Animation>().IsPlaying(ANI_ENTER) )
 				{
 					transform.GetComponent<AudioSource>().loop = false;
 					transform.GetComponent<AudioSource>().clip = (AudioClip)audioClips[0];
 					transform.GetComponent<AudioSource>().Play();
 					
-					transform.GetComponent<Animation>().CrossFadeQueued(ANI_WAIT, 0.1f, QueueMode.PlayNow, PlayMode.StopSameLayer);
+					transform.GetComponent<Animation>().CrossFadeQueued(ANI_WAIT, 0.1f, QueueMode.CompleteOthers, PlayMode.StopSameLayer);
 				}
 				
 				if(aniStart && transform.GetComponent<Animation>().IsPlaying(ANI_WAIT))

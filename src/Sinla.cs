@@ -65,15 +65,15 @@ public class Sinla : MonoBehaviour {
 					aniStart = true;
 				}
 				
-				// Narration starts only while "enter" plays; the queued "wait" uses PlayNow, so it
-				// cross-fades in over 0.1 s immediately.
+				// Narration starts only while "enter" plays; the queued "wait" uses CompleteOthers,
+				// so it cross-fades in over 0.1 s once "enter" ends.
 				if(!transform.GetComponent<AudioSource>().isPlaying && transform.GetComponent<Animation>().IsPlaying(ANI_ENTER) )
 				{
 					transform.GetComponent<AudioSource>().loop = false;
 					transform.GetComponent<AudioSource>().clip = (AudioClip)audioClips[0];
 					transform.GetComponent<AudioSource>().Play();
 					
-					transform.GetComponent<Animation>().CrossFadeQueued(ANI_WAIT, 0.1f, QueueMode.PlayNow, PlayMode.StopSameLayer);
+					transform.GetComponent<Animation>().CrossFadeQueued(ANI_WAIT, 0.1f, QueueMode.CompleteOthers, PlayMode.StopSameLayer);
 				}
 				
 				if(aniStart && transform.GetComponent<Animation>().IsPlaying(ANI_WAIT))

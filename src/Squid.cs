@@ -65,15 +65,15 @@ public class Squid : MonoBehaviour {
 					aniStart = true;
 				}
 				
-				// Narration starts only while "enter" plays; PlayNow cross-fades "wait" in over
-				// 0.1 s right away.
+				// Narration starts only while "enter" plays; CompleteOthers cross-fades "wait" in
+				// over 0.1 s once "enter" ends.
 				if(!transform.GetComponent<AudioSource>().isPlaying && transform.GetComponent<Animation>().IsPlaying(ANI_ENTER) )
 				{
 					transform.GetComponent<AudioSource>().loop = false;
 					transform.GetComponent<AudioSource>().clip = (AudioClip)audioClips[0];
 					transform.GetComponent<AudioSource>().Play();
 					
-					transform.GetComponent<Animation>().CrossFadeQueued(ANI_WAIT, 0.1f, QueueMode.PlayNow, PlayMode.StopSameLayer);
+					transform.GetComponent<Animation>().CrossFadeQueued(ANI_WAIT, 0.1f, QueueMode.CompleteOthers, PlayMode.StopSameLayer);
 				}
 				
 				if(aniStart && transform.GetComponent<Animation>().IsPlaying(ANI_WAIT))
