@@ -48,7 +48,9 @@ static class App
 	/// <summary>Chooses page contentID by hand and recognises it, then waits for the capture.</summary>
 	public static void Play(int contentID)
 	{
-		Do("page " + Picture(), "click RecognitionButton.ManualOnClick", "click RecognitionButton.TargetSelectOnClick " + contentID,
+		if (!Engine.Find<RecognitionButton>().manualOnClick)
+			Do("click RecognitionButton.ManualOnClick");
+		Do("page " + Picture(), "click RecognitionButton.TargetSelectOnClick " + contentID,
 			"click RecognitionButton.RecognizeOnClick", "wait 1.1");
 	}
 
