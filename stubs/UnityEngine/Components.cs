@@ -62,9 +62,9 @@ namespace UnityEngine
 
 	public enum WrapMode { Default = 0, Once = 1, Loop = 2 }
 
-	public enum QueueMode { CompleteOthers = 0, PlayNow = 2 }
+	public enum QueueMode { CompleteOthers = 0 }
 
-	public enum PlayMode { StopSameLayer = 0, StopAll = 4 }
+	public enum PlayMode { StopSameLayer = 0 }
 
 	public class AnimationClip : Object
 	{
@@ -120,19 +120,11 @@ namespace UnityEngine
 
 		public bool IsPlaying(string animation) { return this[animation].enabled; }
 
+		/// <summary>Starts the clip once nothing else plays; the fade is not modelled.</summary>
 		public AnimationState CrossFadeQueued(string animation, float fadeLength, QueueMode queue, PlayMode mode)
 		{
 			AnimationState state = this[animation];
-			if (queue == QueueMode.PlayNow)
-			{
-				foreach (AnimationState other in states)
-					Rewind(other);
-				state.enabled = true;
-			}
-			else
-			{
-				queued.Add(state);
-			}
+			queued.Add(state);
 			return state;
 		}
 
@@ -200,13 +192,11 @@ namespace UnityEngine
 		}
 	}
 
-	/// <summary>Plays from the start, as a system set to play on awake does.</summary>
+	/// <summary>Plays from the start, as a system set to play on awake does; no particles are kept.</summary>
 	public class ParticleSystem : Component
 	{
 		bool playing = true;
 		bool stopped;
-
-		public float time;
 
 		public bool isPlaying { get { return playing; } }
 
@@ -224,12 +214,6 @@ namespace UnityEngine
 			stopped = true;
 		}
 
-		public void Clear() { time = 0f; }
-
-		internal void Advance(float deltaTime)
-		{
-			if (playing)
-				time += deltaTime;
-		}
+		public void Clear() { }
 	}
 }

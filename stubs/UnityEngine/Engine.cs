@@ -47,7 +47,6 @@ namespace UnityEngine
 		{
 			for (int i = 0; i < touches.Length; i++)
 			{
-				touches[i].fingerId = i;
 				touches[i].deltaPosition = touches[i].phase == TouchPhase.Began || !lastTouch.ContainsKey(i)
 					? new Vector2(0f, 0f)
 					: new Vector2(touches[i].position.x - lastTouch[i].x, touches[i].position.y - lastTouch[i].y);
@@ -119,7 +118,6 @@ namespace UnityEngine
 			{
 				(component as Animation)?.Advance(Time.deltaTime);
 				(component as AudioSource)?.Advance(Time.deltaTime);
-				(component as ParticleSystem)?.Advance(Time.deltaTime);
 			}
 			foreach (MonoBehaviour behaviour in behaviours.ToArray())
 			{

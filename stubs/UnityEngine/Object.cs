@@ -11,17 +11,11 @@ namespace UnityEngine
 
 		public virtual string name { get { return ownName; } set { ownName = value; } }
 
-		/// <summary>Marks the object destroyed; a destroyed texture drops its pixels.</summary>
+		/// <summary>Only textures hold anything to free: they drop their pixels.</summary>
 		public static void Destroy(Object obj)
 		{
-			if (obj != null)
-			{
-				obj.destroyed = true;
-				obj.OnDestroyed();
-			}
+			obj?.OnDestroyed();
 		}
-
-		internal bool destroyed;
 
 		internal virtual void OnDestroyed() { }
 	}
@@ -127,7 +121,7 @@ namespace UnityEngine
 
 		public Transform transform { get { return gameObject.transform; } }
 
-		public string tag { get { return gameObject.tag; } set { gameObject.tag = value; } }
+		public string tag { get { return gameObject.tag; } }
 
 		public override string name { get { return gameObject.name; } set { gameObject.name = value; } }
 
