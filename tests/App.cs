@@ -1,4 +1,3 @@
-using System;
 using System.IO;
 using System.Linq;
 using Example;
@@ -14,19 +13,31 @@ static class App
 {
 	static App() { Scenes.Register(); }
 
-	/// <summary>Opens the scene with an empty persistentDataPath and nothing recorded yet.</summary>
+	/// <summary>Opens the scene with an empty persistentDataPath and nothing recorded yet; "Main"
+	/// is opened as the app does, through "Loading".</summary>
 	public static void Open(string scene)
 	{
 		Application.persistentDataPath = Directory.CreateTempSubdirectory("coloring-test").FullName;
 		Engine.calls.Clear();
-		SceneManager.LoadScene(scene);
-		Engine.Frame();
+		SceneManager.LoadScene(scene == "Main" ? "Loading" : scene);
+		do
+			Engine.Frame();
+		while (Engine.sceneName != scene);
 	}
 
 	public static void Do(params string[] lines)
 	{
 		foreach (string line in lines)
 			Shell.Run(line, TextWriter.Null);
+	}
+
+	/// <summary>The test page's address goes to the browser 0.2 s after the click, not before.</summary>
+	public static void TestPageOpensAfterAFifthOfASecond(string click)
+	{
+		Do(click, "wait 0.1");
+		Assert.Empty(Engine.calls);
+		Do("wait 0.1");
+		Assert.Equal(new[] { "browser: open http://coloring-app.example/test/eduar/coloring/testpage.html" }, Engine.calls);
 	}
 
 	public static GameObject Obj(string name) { return Engine.sceneObjects.First(o => o.name == name); }

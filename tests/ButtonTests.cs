@@ -72,10 +72,7 @@ public class ButtonTests
 		Assert.False(Obj("panel_HelpPage").activeSelf);
 		Assert.True(Obj("btn_Photo").activeSelf);
 
-		Do("click Help_HomeButton.GoTestPage", "wait 0.1");
-		Assert.Empty(Engine.calls);
-		Do("wait 0.1");
-		Assert.Equal(new[] { "browser: open http://coloring-app.example/test/eduar/coloring/testpage.html" }, Engine.calls);
+		TestPageOpensAfterAFifthOfASecond("click Help_HomeButton.GoTestPage");
 
 		string capture = Path.Combine(Application.persistentDataPath, "Airplane.png");
 		Assert.True(File.Exists(capture));

@@ -86,9 +86,6 @@ public class HomeTests
 		Assert.True(Obj("panel_Title").activeSelf);
 		Assert.True(Obj("obj_Content").activeSelf);
 
-		Do("click Home.GoTestPage", "wait 0.1");
-		Assert.Empty(Engine.calls);
-		Do("wait 0.1");
-		Assert.Equal(new[] { "browser: open http://coloring-app.example/test/eduar/coloring/testpage.html" }, Engine.calls);
+		TestPageOpensAfterAFifthOfASecond("click Home.GoTestPage");
 	}
 }

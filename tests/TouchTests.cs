@@ -1,7 +1,4 @@
-using System.IO;
-using System.Linq;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 using static App;
 
