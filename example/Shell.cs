@@ -59,7 +59,7 @@ namespace Example
 		static void Click(string target, object[] args)
 		{
 			string[] parts = target.Split('.');
-			Component component = Engine.sceneObjects.SelectMany(o => o.GetComponentsInChildren<Component>()).First(c => c.GetType().Name == parts[0]);
+			Component component = Engine.sceneObjects.SelectMany(o => o.GetComponents<Component>()).First(c => c.GetType().Name == parts[0]);
 			try
 			{
 				component.GetType().GetMethod(parts[1]).Invoke(component, args);
