@@ -104,29 +104,32 @@ namespace UnityEngine
 					Send(behaviour, "Start");
 				}
 			}
-			foreach (MonoBehaviour behaviour in behaviours.ToArray())
-			{
-				if (behaviour.started && Runs(behaviour))
-					Send(behaviour, "Update");
-			}
-			foreach (Coroutine coroutine in coroutines.ToArray())
-			{
-				if (coroutines.Contains(coroutine) && coroutine.Due)
-					coroutine.Step();
-			}
+			SendToRunning("Update");
+			StepCoroutines(c => c.Due);
 			foreach (Component component in objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components).ToArray())
 			{
 				(component as Animation)?.Advance(Time.deltaTime);
 				(component as AudioSource)?.Advance(Time.deltaTime);
 			}
+			SendToRunning("OnGUI");
+			StepCoroutines(c => c.endOfFrame);
+		}
+
+		static void SendToRunning(string message)
+		{
 			foreach (MonoBehaviour behaviour in behaviours.ToArray())
 			{
 				if (behaviour.started && Runs(behaviour))
-					Send(behaviour, "OnGUI");
+					Send(behaviour, message);
 			}
+		}
+
+		/// <summary>Resumes each coroutine still running whose wait is over.</summary>
+		static void StepCoroutines(Func<Coroutine, bool> ready)
+		{
 			foreach (Coroutine coroutine in coroutines.ToArray())
 			{
-				if (coroutines.Contains(coroutine) && coroutine.endOfFrame)
+				if (coroutines.Contains(coroutine) && ready(coroutine))
 					coroutine.Step();
 			}
 		}
