@@ -14,6 +14,7 @@ namespace Example
 			Application.persistentDataPath = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "coloring-ar")).FullName;
 			Scenes.Register();
 			SceneManager.LoadScene("Loading");
+			Engine.Frame();
 			string line;
 			while ((line = Console.ReadLine()) != null)
 				Shell.Run(line, Console.Out);

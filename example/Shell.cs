@@ -101,7 +101,8 @@ namespace Example
 					return (t.localRotation.Equals(Quaternion.identity) ? "" : $" rotation={t.localRotation}")
 						+ (t.localScale.Equals(Vector3.one) ? "" : $" scale={t.localScale}");
 				case Image image:
-					return " image=" + (image.sprite?.name ?? "none");
+					Sprite sprite = image.sprite;
+					return " image=" + (sprite == null ? "none" : string.IsNullOrEmpty(sprite.name) ? $"{sprite.texture.width}x{sprite.texture.height}" : sprite.name);
 				case Text t:
 					return $" text=\"{t.text}\"";
 				case InputField field:
