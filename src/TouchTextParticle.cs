@@ -162,12 +162,18 @@ public class TouchTextParticle : MonoBehaviour
         {
             SetRenderControl(true);
 
-            // An empty folder gives a zero-length array, and indexing at textureIndex then throws
-            // IndexOutOfRangeException.
+            // An empty folder keeps the current texture or clip; fewer clips than textures take
+            // turns by their own count.
             if (particleTextures != null && audioClips != null)
             {
-                particleMaterial.mainTexture = particleTextures[textureIndex] as Texture2D  ;
-                    this.transform.GetComponent<AudioSource>().clip = (AudioClip)audioClips[textureIndex];
+                if (particleTextures.Length > 0)
+                {
+                    particleMaterial.mainTexture = particleTextures[textureIndex] as Texture2D  ;
+                }
+                if (audioClips.Length > 0)
+                {
+                    this.transform.GetComponent<AudioSource>().clip = (AudioClip)audioClips[textureIndex % audioClips.Length];
+                }
             }
 
             foreach (ParticleSystem particleSystem in particleSystems)

@@ -1,3 +1,5 @@
+using System;
+using System.IO;
 using UnityEngine;
 using Xunit;
 using static App;
@@ -30,6 +32,27 @@ public class TouchTests
 		Do("click RecognitionButton.ManualOnClick", "click RecognitionButton.TargetSelectOnClick 2");
 		Assert.Equal("", Narration());
 		Assert.False(Get<ParticleSystem>("Rain").isPlaying);
+
+		// With fewer clips than pictures the clips take turns; with no pictures the clips still play.
+		string pictures = Path.Combine(AppContext.BaseDirectory, "Resources", "Images", "Narration", "Ant");
+		string clip = Path.Combine(AppContext.BaseDirectory, "Resources", "sound", "Narration", "Ant", "2.wav");
+		File.Move(clip, clip + "~");
+		try
+		{
+			Do("click RecognitionButton.RecognizeOnClick", "wait 1.1", "touch Began 540 1000", "touch Ended 540 1000", "touch Began 540 1000");
+			Assert.Equal("2/1", Narration());
+			Directory.Move(pictures, pictures + "~");
+			Do("click RecognitionButton.ManualOnClick", "click RecognitionButton.TargetSelectOnClick 2",
+				"click RecognitionButton.RecognizeOnClick", "wait 1.1", "touch Began 540 1000");
+			Assert.Equal("1", Sound("TouchTextParticle"));
+			Assert.True(Get<ParticleSystem>("Rain").isPlaying);
+		}
+		finally
+		{
+			File.Move(clip + "~", clip);
+			if (Directory.Exists(pictures + "~"))
+				Directory.Move(pictures + "~", pictures);
+		}
 	}
 
 	[Fact]
