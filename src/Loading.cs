@@ -92,7 +92,11 @@ public class Loading : MonoBehaviour
 
             if (isLoadScene)
             {
-                cnt += Time.deltaTime;
+                // Counts time on the repaint alone, as OnGUI also runs for layout and input events.
+                if (Event.current.type == EventType.Repaint)
+                {
+                    cnt += Time.deltaTime;
+                }
 
                 // Two tutorial images alternate (index 0, 1). The first shows at 0.1 s, then one
                 // every 3 s.

@@ -151,11 +151,14 @@ public class MainButton : MonoBehaviour
                 //Coloring : Toast Show For Screen Shot Save or Share
                 if (photosave_Onclick == true)
                 {
-                    // Shows the saved toast for about 3 s of accumulated deltaTime, then hides it.
-                    // saveCnt resets once the flag clears.
+                    // Shows the saved toast for about 3 s of deltaTime, added on each repaint, then
+                    // hides it. saveCnt resets once the flag clears.
                     if (saveCnt <= 3f)
                     {
-                        saveCnt += Time.deltaTime;
+                        if (Event.current.type == EventType.Repaint)
+                        {
+                            saveCnt += Time.deltaTime;
+                        }
                         panel_Toast.SetActive(true);
                     }
                     else

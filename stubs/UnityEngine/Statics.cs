@@ -1,4 +1,4 @@
-// A stand-in for Unity: input, screen, time, application, player prefs, resources and JSON.
+// A stand-in for Unity: input, screen, time, application, player prefs, resources, JSON and GUI events.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -165,5 +165,14 @@ namespace UnityEngine
 	public static class GUI
 	{
 		public static int depth;
+	}
+
+	public enum EventType { Layout, Repaint }
+
+	/// <summary>The engine sends OnGUI once a frame, as the repaint.</summary>
+	public class Event
+	{
+		public static Event current = new Event();
+		public EventType type = EventType.Repaint;
 	}
 }
