@@ -39,11 +39,12 @@ public class TouchTests
 		File.Move(clip, clip + "~");
 		try
 		{
-			Do("click RecognitionButton.RecognizeOnClick", "wait 1.1", "touch Began 540 1000", "touch Ended 540 1000", "touch Began 540 1000");
+			Play(2);
+			Do("touch Began 540 1000", "touch Ended 540 1000", "touch Began 540 1000");
 			Assert.Equal("2/1", Narration());
 			Directory.Move(pictures, pictures + "~");
-			Do("click RecognitionButton.ManualOnClick", "click RecognitionButton.TargetSelectOnClick 2",
-				"click RecognitionButton.RecognizeOnClick", "wait 1.1", "touch Began 540 1000");
+			Play(2);
+			Do("touch Began 540 1000");
 			Assert.Equal("1", Sound("TouchTextParticle"));
 			Assert.True(Get<ParticleSystem>("Rain").isPlaying);
 		}
