@@ -147,7 +147,7 @@ public class Home : MonoBehaviour
     #region Coloring : ================  UI Panel Set For Result  ================
     public void SetResultUIPlanel(SearchResult result)
     {
-        // Failure is the default text. The shown code never produces RESULT_INPUT_ERROR.
+        // Failure is the default text. Nothing here produces RESULT_INPUT_ERROR.
         string txt_PopUpBtn = "제품등록 실패";
 
         switch(result)
