@@ -167,7 +167,7 @@ namespace UnityEngine
 		public static int depth;
 	}
 
-	public enum EventType { Layout, Repaint }
+	public enum EventType { Repaint }
 
 	/// <summary>The engine sends OnGUI once a frame, as the repaint.</summary>
 	public class Event
